@@ -29,10 +29,10 @@ public class DalmevanHelper : MonoBehaviour
 		instance = this;
 		GameAnalyticsSDK.GameAnalytics.Initialize ();
 
-		TelviRex.InitFrameRate ();
+		AAUtils.InitFrameRate ();
 		// The surviving copy adds this listener once, so the frame rate is set again after every
 		// scene load.
-		TelviRex.OnSceneLoaded.AddListener (() => TelviRex.InitFrameRate());
+		AAUtils.OnSceneLoaded.AddListener (() => AAUtils.InitFrameRate());
 	}
 
 	void Start ()

@@ -426,7 +426,7 @@ public class Player : MonoBehaviour
                 m_Rigidbody2D.AddTorque(Random.Range(-1000f, 1000f));
             }
 
-            foreach (var item in gameManager.coinList)
+            foreach (Transform item in gameManager.coinList)
             {
                 item.GetComponent<Coin>().DOExplosion();
             }
