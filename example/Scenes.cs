@@ -119,7 +119,7 @@ namespace Example
             coin.m_SpriteRenderer = coinPrefab.AddComponent<SpriteRenderer>();
 
             GameObject cible = Make("Cible", new Vector3(0, 3.5f, 0));
-            SpriteRenderer cibleSprite = cible.AddComponent<SpriteRenderer>();
+            SpriteRenderer cibleSprite = Make("Circle", cible.transform).AddComponent<SpriteRenderer>();
             Transform nails = Make("Nails", cible.transform).transform;
             Transform coins = Make("Coins", cible.transform).transform;
             GameObject cracks = Make("Cracks", cible.transform);

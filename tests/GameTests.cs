@@ -34,6 +34,7 @@ namespace Tests
             Assert.Equal(-0.35f, nail.transform.localPosition.y, 3);
             Assert.Equal(new Color(0.5f, 0.5f, 0.5f, 1f), nail.m_SpriteRenderer.color);
             Assert.Equal(HapticTypes.Success, MMVibrationManager.lastHaptic);
+            Assert.True(SpriteFlash.instance.m_SpriteRenderer.color.a > 0);
             Assert.Equal(new Color(0.5f, 0.5f, 0.5f, 1f), Game.menuManager.nailIcons[0].color);
             Assert.Equal(Color.white, Game.menuManager.nailIcons[1].color);
             Assert.DoesNotContain("Game Over", output);

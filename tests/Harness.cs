@@ -35,9 +35,7 @@ namespace Tests
             {
                 PlayerPrefs.SetString(HeyzapInitializer.gdprValue, HeyzapInitializer.gdprIsAccept);
             }
-            int start = output.GetStringBuilder().Length;
-            Engine.Start(scene);
-            return output.ToString().Substring(start) + Run("wait 0.5");
+            return During(() => Engine.Start(scene)) + Run("wait 0.5");
         }
 
         protected string Run(params string[] commands)
@@ -47,6 +45,13 @@ namespace Tests
             {
                 Program.Execute(command);
             }
+            return output.ToString().Substring(start);
+        }
+
+        protected string During(Action action)
+        {
+            int start = output.GetStringBuilder().Length;
+            action();
             return output.ToString().Substring(start);
         }
 
