@@ -39,10 +39,12 @@ namespace Example
             PlayerPrefs.Load(prefs);
             Scenes.Register();
             Engine.Start(scene);
+            Engine.Frame();
             string line;
             while ((line = Console.ReadLine()) != null && Execute(line))
             {
             }
+            Engine.Quit();
         }
 
         /// <summary>

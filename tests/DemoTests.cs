@@ -15,5 +15,18 @@ namespace Tests
             Assert.True(Named("Sphere").transform.position.z > 1);
             Assert.Contains("unknown command", screen);
         }
+
+        [Fact]
+        public void TextMeshSpawnsDrawWithTheFontsMaterial()
+        {
+            Engine.Start("Demo");
+            TMPro.Examples.Benchmark03 benchmark = Find<TMPro.Examples.Benchmark03>();
+            benchmark.SpawnType = 1;
+            benchmark.TheFont = new Font();
+            Run("wait 0.1");
+            TextMesh[] texts = UnityEngine.Object.FindObjectsOfType<TextMesh>();
+            Assert.Equal(12, texts.Length);
+            Assert.All(texts, t => Assert.Same(benchmark.TheFont.material, t.GetComponent<Renderer>().sharedMaterial));
+        }
     }
 }

@@ -107,6 +107,15 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>
+        /// The application quits: OnApplicationQuit for each live behaviour, then the prefs saved.
+        /// </summary>
+        public static void Quit()
+        {
+            Live().ForEach(mb => Call(mb, "OnApplicationQuit"));
+            PlayerPrefs.Save();
+        }
+
         public static void Reset()
         {
             foreach (GameObject go in objects.ToList().Where(o => o.transform.parent == null))
