@@ -142,7 +142,7 @@ namespace UnityEngine
 
     public static class Random
     {
-        internal static System.Random rng = new System.Random(0);
+        internal static System.Random rng = new System.Random();
 
         public static float Range(float min, float max)
         {
