@@ -285,7 +285,7 @@ namespace DG.Tweening
                 t.killed |= t.TargetGone;
                 if (!t.killed && t.playing)
                 {
-                    t.Update(t.ignoreTimeScale ? unscaledDeltaTime : deltaTime);
+                    Engine.Guard(() => t.Update(t.ignoreTimeScale ? unscaledDeltaTime : deltaTime));
                 }
             }
             tweens.RemoveAll(t => t.killed);

@@ -179,7 +179,7 @@ namespace UnityEngine
                 }
             }
             coroutines.RemoveAll(c => c.stopped || c.owner.markedForDestroy || !c.owner.enabledCalled);
-            Guard(() => DG.Tweening.DOTween.Tick(Time.deltaTime, step));
+            DG.Tweening.DOTween.Tick(Time.deltaTime, step);
             mouseDown = false;
             List<Object> queue = destroyQueue.ToList();
             destroyQueue.Clear();
