@@ -304,12 +304,20 @@ namespace UnityEngine
         {
             foreach (Transform t in go.transform.SelfAndDescendants())
             {
-                foreach (MonoBehaviour mb in t.gameObject.components.OfType<MonoBehaviour>().ToList())
+                WakeObject(t.gameObject);
+            }
+        }
+
+        /// <summary>
+        /// Wakes each behaviour of an object while it stays active and alive.
+        /// </summary>
+        private static void WakeObject(GameObject go)
+        {
+            foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>().ToList())
+            {
+                if (go.activeInHierarchy && !go.destroyed)
                 {
-                    if (t.gameObject.activeInHierarchy && !t.gameObject.destroyed)
-                    {
-                        Wake(mb);
-                    }
+                    Wake(mb);
                 }
             }
         }
@@ -404,13 +412,7 @@ namespace UnityEngine
             }
             foreach (GameObject go in made.Where(o => !o.isAsset))
             {
-                foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>().ToList())
-                {
-                    if (go.activeInHierarchy && !go.destroyed)
-                    {
-                        Wake(mb);
-                    }
-                }
+                WakeObject(go);
             }
             SceneManager.RaiseLoaded();
         }
