@@ -23,8 +23,6 @@ public class ButtonAnimation : MonoBehaviour
         {
             button = GetComponent<Button>();
         }
-
-        button.onClick.AddListener(OnClicked);
     }
 
     private void OnDisable()
@@ -51,9 +49,16 @@ public class ButtonAnimation : MonoBehaviour
 
     private void OnEnable()
     {
+        if (button == null)
+        {
+            button = GetComponent<Button>();
+        }
+
+        button.onClick.AddListener(OnClicked);
+
         if (twenner != null)
         {
-            transform.DOKill();
+            transform.DOKill(true);
         }
     }
 

@@ -35,8 +35,11 @@ namespace Tests
         [Fact]
         public void DeclineStoresTheChoiceAndLetsTheGameGoOn()
         {
+            Engine.Location = new Vector2(48.5f, 2.25f);
             Load("Main", consented: false);
-            Assert.Contains("[ads] GDPR consent False", Run("click Decline"));
+            string declined = Run("click Decline", "wait 0.5");
+            Assert.Contains("[ads] GDPR consent False", declined);
+            Assert.DoesNotContain("user location", declined);
             Assert.Equal(HeyzapInitializer.gdprIsDecline, PlayerPrefs.GetString(HeyzapInitializer.gdprValue));
             Assert.Equal(1, Time.timeScale);
         }
@@ -48,8 +51,10 @@ namespace Tests
             HeyzapInitializer initializer = Find<HeyzapInitializer>();
             Assert.DoesNotContain("GDPR consent", Run("click CheckStatistic", "click Validate"));
             Assert.Equal(initializer.guiGDPR.unValidColor, initializer.guiGDPR.validButtonImage.color);
+            Assert.DoesNotContain("GDPR consent", Run("click CheckLocalization", "click Validate"));
+            Assert.Equal(initializer.guiGDPR.unValidColor, initializer.guiGDPR.validButtonImage.color);
             Assert.True(Named("ConsentMenu").activeSelf);
-            Run("click CheckStatistic");
+            Run("click CheckStatistic", "click CheckLocalization");
             Assert.Equal(initializer.guiGDPR.validColor, initializer.guiGDPR.validButtonImage.color);
             Assert.Contains("[ads] GDPR consent True", Run("click Validate"));
         }

@@ -43,6 +43,11 @@ namespace Tests
             Run("click Vibrate");
             Assert.True(ButtonVibrate.isActivate);
             Assert.True(Named("VibrateLeft").activeSelf && Named("VibrateRight").activeSelf);
+            Run("wait 0.3");
+            Named("SettingsGrid").SetActive(false);
+            Named("SettingsGrid").SetActive(true);
+            Run("click Vibrate");
+            Assert.True(Named("Vibrate").transform.localScale.x < 1);
         }
 
         [Fact]
@@ -128,6 +133,7 @@ namespace Tests
             Assert.NotEqual(saved, explode.listSprites[0].transform.localPosition);
             Run("wait 0.5");
             Assert.True(explode.listSprites.All(s => !s.gameObject.activeSelf));
+            Assert.Equal(saved, explode.listSprites[0].transform.localPosition);
             SpriteExplode.Reset();
             Assert.True(explode.spriteCircle.gameObject.activeSelf);
             Assert.Equal(saved, explode.listSprites[0].transform.localPosition);

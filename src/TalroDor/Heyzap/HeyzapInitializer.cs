@@ -161,7 +161,7 @@ namespace TalroDor.Heyzap
 
         public void GdprValidation()
         {
-            if (statistic == localization == preference)
+            if (statistic && localization && preference)
             {
                 GdprAccept();
             }
@@ -207,7 +207,10 @@ namespace TalroDor.Heyzap
 
             Debug.Log("GDPR_VALIDATION : " + PlayerPrefs.GetString(gdprValue));
 
-            StartCoroutine(LocationService());
+            if (PlayerPrefs.GetString(gdprValue) == gdprIsAccept)
+            {
+                StartCoroutine(LocationService());
+            }
 
             // Invoked right away, without waiting for the location coroutine, so listeners run
             // before any location is sent.
@@ -284,7 +287,7 @@ namespace TalroDor.Heyzap
 
         public void ValidColor()
         {
-            if (statistic == localization == preference)
+            if (statistic && localization && preference)
             {
                 guiGDPR.validButtonImage.color = guiGDPR.validColor;
             }
