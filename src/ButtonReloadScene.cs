@@ -16,7 +16,13 @@ public class ButtonReloadScene : ButtonBase
 
         SceneManager.LoadSceneAsync(SceneManager.GetActiveScene().name);
         
+        AdsManager.OnVideoInterstitialClosed -= OnVideoInterstitialClosed;
         AdsManager.OnVideoInterstitialClosed += OnVideoInterstitialClosed;
+    }
+
+    private void OnDestroy()
+    {
+        AdsManager.OnVideoInterstitialClosed -= OnVideoInterstitialClosed;
     }
 
     void OnVideoInterstitialClosed()

@@ -59,7 +59,7 @@ public class ButtonVibrate : MonoBehaviour
     private void Start()
     {
         SetVisibility();
-        if (!SystemInfo.supportsVibration)
+        if (!SystemInfo.supportsVibration && !Application.isEditor)
         {
             Destroy(gameObject);
         }

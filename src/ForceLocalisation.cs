@@ -34,7 +34,7 @@ public class ForceLocalisation : MonoBehaviour
         }
         // Shows the cached translation at once, before the manager answers.
         translation = PlayerPrefs.GetString("THERM_" + THERM, string.Empty);
-        if (translation != null && !string.IsNullOrEmpty(THERM) && text != null)
+        if (!string.IsNullOrEmpty(translation) && !string.IsNullOrEmpty(THERM) && text != null)
         {
             text.SetText(translation);
         }

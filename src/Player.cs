@@ -352,7 +352,7 @@ public class Player : MonoBehaviour
                             {
                                 if (!particle.gameObject.activeInHierarchy)
                                 {
-                                    particle.transform.position = localPosiNailEnd;
+                                    particle.transform.position = hit.transform.position;
                                     particle.transform.eulerAngles = Vector3.zero;
                                     particle.gameObject.SetActive(true);
                                     particle.Play();

@@ -26,6 +26,7 @@ public class SettingMenu : MonoBehaviour
         }
         else
         {
+            instance.canvasGroup.DOKill();
             instance.canvasGroup.alpha = 1;
         }
     }
@@ -41,6 +42,7 @@ public class SettingMenu : MonoBehaviour
         }
         else
         {
+            instance.canvasGroup.DOKill();
             instance.canvasGroup.alpha = 0;
         }
     }

@@ -216,12 +216,8 @@ namespace DG.Tweening
             return this;
         }
 
-        /// <summary>
-        /// A relative sequence makes its tweens relative.
-        /// </summary>
         internal override void Startup()
         {
-            children.ForEach(c => c.isRelative |= isRelative);
         }
 
         internal override void Apply(int loop, float t)

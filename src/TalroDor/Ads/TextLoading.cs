@@ -16,9 +16,9 @@ namespace TalroDor.Ads
         }
 
         /// <summary>
-        /// Started only in Start, so after a disable and re-enable the text stays frozen.
+        /// Started on every enable, as OnDisable stops it.
         /// </summary>
-        private void Start()
+        private void OnEnable()
         {
             StartCoroutine(ChangeText());
         }

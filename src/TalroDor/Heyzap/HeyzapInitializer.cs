@@ -233,16 +233,18 @@ namespace TalroDor.Heyzap
             // A count of 0 means about 20 seconds passed still initializing, and nothing is sent.
             if (maxWait < 1)
             {
+                Input.location.Stop();
                 yield break;
             }
 
-            if (Input.location.status == LocationServiceStatus.Failed)
+            if (Input.location.status != LocationServiceStatus.Running)
             {
+                Input.location.Stop();
                 yield break;
             }
             else
             {
-                // Sends the last fix whenever initialization ended in any state other than Failed.
+                // Sends the last fix only when initialization ended with the service running.
                 UpdateLocation(Input.location.lastData.latitude,
                                Input.location.lastData.longitude,
                                Input.location.lastData.horizontalAccuracy,
