@@ -17,14 +17,6 @@ public class ButtonAnimation : MonoBehaviour
         button = GetComponent<Button>();
     }
 
-    private void Start()
-    {
-        if (button == null)
-        {
-            button = GetComponent<Button>();
-        }
-    }
-
     private void OnDisable()
     {
         if (button == null)

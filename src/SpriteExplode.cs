@@ -55,9 +55,8 @@ public class SpriteExplode : MonoBehaviour
             item.DOFade(0, 0.7f).OnComplete(() =>
             {
                 item.gameObject.SetActive(false);
-                item.transform.localPosition = Vector3.zero;
-                item.transform.localEulerAngles = Vector3.zero;
                 item.GetComponent<SpriteExplodeElement>().ResetPosition();
+                item.transform.localEulerAngles = Vector3.zero;
                 item.GetComponent<Rigidbody2D>().isKinematic = true;
                 item.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
                 item.color = Color.white;

@@ -195,6 +195,7 @@ namespace TalroDor.Heyzap
             if (PlayerPrefs.GetString(gdprValue) == gdprIsAccept)
             {
                 HeyzapAds.SetGdprConsent(true);
+                StartCoroutine(LocationService());
             }
             else if (PlayerPrefs.GetString(gdprValue) == gdprIsDecline)
             {
@@ -206,11 +207,6 @@ namespace TalroDor.Heyzap
             }
 
             Debug.Log("GDPR_VALIDATION : " + PlayerPrefs.GetString(gdprValue));
-
-            if (PlayerPrefs.GetString(gdprValue) == gdprIsAccept)
-            {
-                StartCoroutine(LocationService());
-            }
 
             // Invoked right away, without waiting for the location coroutine, so listeners run
             // before any location is sent.
