@@ -41,7 +41,7 @@ public class GameManager : MonoBehaviour {
 
     public int nailHit = 0;
 
-    [HeaderAttribute("Screwdriver")]
+    [Header("Screwdriver")]
     public int health = 1;
     [HideInInspector] public int actualScore = 0;
 
@@ -54,17 +54,17 @@ public class GameManager : MonoBehaviour {
     public GameObject playerObject;
     public Transform raycastStart;
     public GameObject particleHitNail;
-    [HeaderAttribute("Nail")] public Transform nailListTransform;
+    [Header("Nail")] public Transform nailListTransform;
     public GameObject nailPrefab;
     public float visTimeLose = 0.2f;
     public float visSpeed = 2f;
-    [HeaderAttribute("Cible")]
+    [Header("Cible")]
     public cibleManager.CibleManager cibleManager;
     public GameObject cracks;
     public GameObject cibleObject;
     [HideInInspector] public List<Transform> nailList;
     public ParticleSystem particleLose;
-    [HeaderAttribute("Coin")] public Transform coinList;
+    [Header("Coin")] public Transform coinList;
     public GameObject coin;
     int maxCoin = 10;
     int sens;

@@ -11,7 +11,7 @@ public class LevelManager : MonoBehaviour
     public static List<Ease> list = null;
 
     #region level 
-    [HeaderAttribute("Level generate")]
+    [Header("Level generate")]
     public List<LevelConfig> levelList;
     private int levelCount = 1000;
     private int startNail = 3;
