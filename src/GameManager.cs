@@ -220,7 +220,6 @@ public class GameManager : MonoBehaviour {
         {
             maxNail = 15;
         }
-        int realMaxNail = maxNail;
         if (maxNail < 1)
             maxNail = 1;
 
@@ -248,7 +247,7 @@ public class GameManager : MonoBehaviour {
         }
         realCount = maxStep;
         maxStep = realLevel - 1;
-        global::cibleManager.CibleManager.instance.InstNail(cibleObject, nailList, levelManager, realCount + successCount, maxNail, isFistLevel);
+        CibleManager.instance.InstNail(cibleObject, nailList, levelManager, realCount + successCount, maxNail, isFistLevel);
         menuManager.SetListNail(maxNail);
     }
     #endregion

@@ -66,8 +66,8 @@ public class LevelManager : MonoBehaviour
             }
             int minIntervalCount = 2;
             intervalCount = new List<IntervalCount>();
-            // Integer division already floors this, e.g. 9 nails gives 4 pairs.
-            int maxPair = (int)Mathf.Floor(nailNumb / minIntervalCount);
+            // Integer division, e.g. 9 nails gives 4 pairs.
+            int maxPair = nailNumb / minIntervalCount;
             if (maxPair >= 1)
             {
                 int number = 0;
@@ -76,7 +76,7 @@ public class LevelManager : MonoBehaviour
                 {
                     // Spreads the interval marks evenly, e.g. 9 nails with 2 marks gives length 3
                     // and marks at nails 3 and 6.
-                    int intervalLenght = (int)Mathf.Floor(nailNumb / (number + 1));
+                    int intervalLenght = nailNumb / (number + 1);
                     for (int i = 0; i < number; i++)
                     {
                         intervalCount.Add(new IntervalCount(intervalLenght * (i + 1), UnityEngine.Random.Range(10, 40)));
@@ -129,8 +129,7 @@ public class LevelManager : MonoBehaviour
         int max = System.Enum.GetValues(typeof(Ease)).Length;
         for (int i = 0; i < max; i++)
         {
-            int _offset = i % (max);
-            Ease ease = (Ease)_offset;
+            Ease ease = (Ease)i;
             // Filters out the harsher eases, the internal and unset values, and every InOut
             // variant.
             if (ease.ToString().Contains("Quart")

@@ -515,7 +515,7 @@ public class Player : MonoBehaviour
         GameManager.DOFogGame();
 
         NextSceneLogic();
-        menuManager.DOAnimFillAmount((float)gameManager.successCount / (float)gameManager.stepForThisLevel(gameManager.realLevel));
+        menuManager.DOAnimFillAmount((float)gameManager.successCount / gameManager.stepForThisLevel(gameManager.realLevel));
     }
 
     void StartNextScene()

@@ -277,12 +277,8 @@ namespace cibleManager
 
             float direction = 1;
 
-            float sided = 1;
-
             if (actualLevel % 2 == 0)
-                sided = -1;
-
-            direction = sided;
+                direction = -1;
 
             // This stops tweens on the target's transform before its rotation is reset, so a
             // running tween cannot overwrite the new angles.
@@ -356,7 +352,7 @@ namespace cibleManager
             // Duration shrinks as realLevel plus successCount grows. It is clamped to 3.5..5
             // before scaling, so 8 + 2 gives 3.5 and any sum of 10 or more stays at 3.5. The upper
             // clamp only applies when the sum is negative.
-            float speedRotation = 4.5f - (1*gameManager.realLevel + gameManager.successCount) / 10f;
+            float speedRotation = 4.5f - (gameManager.realLevel + gameManager.successCount) / 10f;
             if (speedRotation < 3.5f)
                 speedRotation = 3.5f;
 

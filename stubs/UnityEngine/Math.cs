@@ -133,11 +133,6 @@ namespace UnityEngine
         {
             return (float)Math.Pow(f, p);
         }
-
-        public static float Floor(float f)
-        {
-            return (float)Math.Floor(f);
-        }
     }
 
     public static class Random
