@@ -284,7 +284,7 @@ namespace cibleManager
             // running tween cannot overwrite the new angles.
             cibleObject.transform.DOKill();
 
-            cibleObject.transform.rotation = Quaternion.Euler(0, 0, 0);
+            cibleObject.transform.rotation = Quaternion.identity;
             Vector3 Nailspawn = cibleObject.transform.position + new Vector3(0, 2, 0);
 
             nailRotation.Clear();
@@ -302,7 +302,7 @@ namespace cibleManager
                 {
 
                     GameObject nail = nailList[n].gameObject;
-                    nail.transform.Find("Nail").Find("Sprite").GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f);
+                    nail.transform.Find("Nail").Find("Sprite").GetComponent<SpriteRenderer>().color = Color.white;
 
                     // Nail n sits at dist + n * distTotal / (maxNail + decal[n]). With dist 0,
                     // distTotal 360, maxNail 4 and decal all 0, this gives 0, 90, 180 and 270.
@@ -324,28 +324,28 @@ namespace cibleManager
                     nail.transform.Find("Nail").tag = "Nail";
                     nail.transform.position = Nailspawn;
                     nail.transform.Find("Nail").transform.localPosition = new Vector3(0, 0.35f, 0);
-                    nail.transform.rotation = Quaternion.Euler(0, 0, 0);
+                    nail.transform.rotation = Quaternion.identity;
                 }
             }
             else
             {
-                cibleObject.transform.eulerAngles = new Vector3(0, 0, 0);
+                cibleObject.transform.eulerAngles = Vector3.zero;
                 GameObject nail = nailList[0].gameObject;
-                nail.transform.Find("Nail").Find("Sprite").GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f);
+                nail.transform.Find("Nail").Find("Sprite").GetComponent<SpriteRenderer>().color = Color.white;
                 nail.SetActive(true);
                 nail.transform.Find("Nail").tag = "Nail";
                 nail.transform.position = Nailspawn;
                 nail.transform.Find("Nail").transform.localPosition = new Vector3(0, 0.35f, 0);
-                nail.transform.rotation = Quaternion.Euler(0, 0, 0);
+                nail.transform.rotation = Quaternion.identity;
 
                 cibleObject.transform.eulerAngles = new Vector3(0, 0, 180);
                 nail = nailList[1].gameObject;
-                nail.transform.Find("Nail").Find("Sprite").GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f);
+                nail.transform.Find("Nail").Find("Sprite").GetComponent<SpriteRenderer>().color = Color.white;
                 nail.SetActive(true);
                 nail.transform.Find("Nail").tag = "Nail";
                 nail.transform.position = Nailspawn;
                 nail.transform.Find("Nail").transform.localPosition = new Vector3(0, 0.35f, 0);
-                nail.transform.rotation = Quaternion.Euler(0, 0, 0);
+                nail.transform.rotation = Quaternion.identity;
                 return;
             }
 
