@@ -12,8 +12,8 @@ public class GridTopLeftSetCanvasOrder : MonoBehaviour
     public float openValue = 8.54f;
     public float closeValue = -50.6f;
 
-    private Canvas[] g;
-    private CanvasGroup cg;
+    private Canvas[] canvases;
+    private CanvasGroup canvasGroup;
     private Tweener floatTweener;
 
     private void Start()
@@ -28,19 +28,19 @@ public class GridTopLeftSetCanvasOrder : MonoBehaviour
         int iterator = transform.childCount;
         // Also picks up a Canvas on this object itself. Orders count down from childCount, so with
         // 3 children the first gets 3 and the last gets 1, and earlier entries draw on top.
-        g = GetComponentsInChildren<Canvas>();
-        for (int i = 0; i < g.Length; i++)
+        canvases = GetComponentsInChildren<Canvas>();
+        for (int i = 0; i < canvases.Length; i++)
         {
-            if (g != null && g.Length >= i && g[i] != null)
+            if (canvases != null && canvases.Length >= i && canvases[i] != null)
             {
-                cg = g[i].GetComponent<CanvasGroup>();
-                if (cg != null)
+                canvasGroup = canvases[i].GetComponent<CanvasGroup>();
+                if (canvasGroup != null)
                 {
-                    canvasGroups.Add(cg);
-                    cg.alpha = 0;
-                    cg.interactable = false;
+                    canvasGroups.Add(canvasGroup);
+                    canvasGroup.alpha = 0;
+                    canvasGroup.interactable = false;
                 }
-                g[i].sortingOrder = iterator;
+                canvases[i].sortingOrder = iterator;
             }
             iterator--;
         }
@@ -60,7 +60,7 @@ public class GridTopLeftSetCanvasOrder : MonoBehaviour
             // reverse smoothly from where it is.
             floatTweener.Kill();
         }
-        g = GetComponentsInChildren<Canvas>();
+        canvases = GetComponentsInChildren<Canvas>();
 
         if (isOpen == true)
         {

@@ -235,8 +235,8 @@ namespace cibleManager
                 // 18, so every result lands on a case from 0 to 17. Level 6 gives 3, level 20
                 // gives 17 and level 21 wraps to 0. Adding a case means raising numberOfSequence
                 // as well.
-                int numbb = (actualLevel-3) % (numberOfSequence + 1);
-                DOSequence(numbb,cible, speedRotation, easeRotation, actualLevel, direction,loopType);
+                int pattern = (actualLevel-3) % (numberOfSequence + 1);
+                DOSequence(pattern,cible, speedRotation, easeRotation, actualLevel, direction,loopType);
             }
 
 
