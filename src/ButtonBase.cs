@@ -3,8 +3,8 @@ using UnityEngine.UI;
 
 public class ButtonBase : MonoBehaviour
 {
-    private Button b;
-    private Text t;
+    private Button button;
+    private Text text;
 
     /// <summary>
     /// Subscribes on enable; disabling clears every listener, so re-enabling never
@@ -12,15 +12,15 @@ public class ButtonBase : MonoBehaviour
     /// </summary>
     private void OnEnable()
     {
-        b = GetComponent<Button>();
-        b.onClick.AddListener(OnClicked);
+        button = GetComponent<Button>();
+        button.onClick.AddListener(OnClicked);
 
-        t = GetComponentInChildren<Text>();
+        text = GetComponentInChildren<Text>();
     }
 
     private void OnDisable()
     {
-        b.onClick.RemoveAllListeners();
+        button.onClick.RemoveAllListeners();
     }
 
     public virtual void OnClicked()
@@ -30,6 +30,6 @@ public class ButtonBase : MonoBehaviour
 
     public void SetText(string s)
     {
-        t.text = s;
+        text.text = s;
     }
 }
