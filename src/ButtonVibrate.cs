@@ -52,8 +52,8 @@ public class ButtonVibrate : MonoBehaviour
 
     public void SetVisibility()
     {
-            vibrateLeft.gameObject.SetActive(isActivate);
-            vibrateRight.gameObject.SetActive(isActivate);
+            vibrateLeft.SetActive(isActivate);
+            vibrateRight.SetActive(isActivate);
     }
 
     private void Start()

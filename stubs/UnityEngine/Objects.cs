@@ -103,7 +103,6 @@ namespace UnityEngine
 
         public Transform transform { get { return (Transform)components[0]; } }
         internal bool isAsset { get { return transform.root.gameObject.assetRoot; } }
-        public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return active; } }
 
         public bool activeInHierarchy
