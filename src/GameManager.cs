@@ -369,10 +369,10 @@ public class GameManager : MonoBehaviour {
         for (int i = 0; i < maxCoin; i++)
         {          
            
-                GameObject _nail = Instantiate(coin, Vector3.zero, Quaternion.identity, coinList);
-                _nail.name = "Coin_" + i;
-                _nail.SetActive(false);
-                coins.Add(_nail);
+                GameObject _coin = Instantiate(coin, Vector3.zero, Quaternion.identity, coinList);
+                _coin.name = "Coin_" + i;
+                _coin.SetActive(false);
+                coins.Add(_coin);
             
         }
     }
@@ -383,15 +383,15 @@ public class GameManager : MonoBehaviour {
     /// </summary>
     public GameObject SpawnCoin(Vector3 position, Quaternion rotation)
     {
-        GameObject _nail = coins[0];
+        GameObject _coin = coins[0];
 
         coins.RemoveAt(0);
-        coins.Add(_nail);
+        coins.Add(_coin);
 
-        _nail.transform.position = position;
-        _nail.transform.rotation = rotation;
-        _nail.SetActive(true);
-        return _nail;
+        _coin.transform.position = position;
+        _coin.transform.rotation = rotation;
+        _coin.SetActive(true);
+        return _coin;
     }
 
     public static bool spawnCoins = false;
