@@ -59,7 +59,7 @@ public class GameManager : MonoBehaviour {
     public float visTimeLose = 0.2f;
     public float visSpeed = 2f;
     [Header("Cible")]
-    public cibleManager.CibleManager cibleManager;
+    public CibleManager cibleManager;
     public GameObject cracks;
     public GameObject cibleObject;
     [HideInInspector] public List<Transform> nailList;

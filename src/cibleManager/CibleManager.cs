@@ -220,12 +220,12 @@ namespace cibleManager
             {
                 if (loopType == LoopType.Incremental)
                 {
-                    sequence.Append(cible.transform.DORotate(Mathf.Pow(-1, actualLevel) * UnityEngine.Vector3.forward * random360, speedRotation, RotateMode.FastBeyond360).SetEase(easeRotation).SetRelative(true));
+                    sequence.Append(cible.transform.DORotate(Mathf.Pow(-1, actualLevel) * Vector3.forward * random360, speedRotation, RotateMode.FastBeyond360).SetEase(easeRotation).SetRelative(true));
                     sequence.SetLoops(1, LoopType.Incremental);
                 }
                 else
                 {
-                    sequence.Append(cible.transform.DORotate(direction * UnityEngine.Vector3.forward * random360, speedRotation, RotateMode.FastBeyond360).SetEase(easeRotation).SetRelative(true));
+                    sequence.Append(cible.transform.DORotate(direction * Vector3.forward * random360, speedRotation, RotateMode.FastBeyond360).SetEase(easeRotation).SetRelative(true));
                     sequence.SetLoops(2, LoopType.Yoyo);
                 }
             }
